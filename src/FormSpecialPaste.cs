@@ -91,6 +91,10 @@ namespace AgentMultitool
 
             HotkeyManager.Current.AddOrReplace("SpecialPaste", Keys.Shift | Keys.Control | Keys.V, OnSpecialPaste);
             HotkeyManager.Current.AddOrReplace("SpecialCopy", Keys.Shift | Keys.Control | Keys.C, OnSpecialCopy);
+            HotkeyManager.Current.AddOrReplace("UnlockAndCloseTicket", Keys.Shift | Keys.Control | Keys.U, UnlockAndCloseTicket);
+            HotkeyManager.Current.AddOrReplace("WorkOnCurrentTicket", Keys.Shift | Keys.Control | Keys.K, WorkOnCurrentTicket);
+            HotkeyManager.Current.AddOrReplace("EnterPinOpenServices", Keys.Shift | Keys.Control | Keys.P, EnterPinOpenServices);
+            EnsureMouseSettingsScrollIsCorrect();
 
             // Fabricated content so the hook gets used when first running the program.
             Clipboard.SetText("Agent Multitool");
@@ -281,7 +285,8 @@ namespace AgentMultitool
                 if (Properties.Settings.Default.TrimClipboardItem && !clipboardText.Trim().Equals(clipboardText))
                 {
                     // Update the clipboard with the trimmed version.
-                    Clipboard.SetText(clipboardText.Trim());
+                    clipboardText = clipboardText.Trim();
+                    Clipboard.SetText(clipboardText);
                     Program.Logger.Debug("Updated clipboard with trimmed version.");
                 }
 
@@ -351,10 +356,8 @@ namespace AgentMultitool
             {
                 Clipboard.SetText(mPastClipboards[listBoxPastes.SelectedIndex].Content);
                 Hide();
-                SendKeys.Send("^{v}");
-                MyListBoxItem tempItem = mPastClipboards[listBoxPastes.SelectedIndex];
-                mPastClipboards.RemoveAt(listBoxPastes.SelectedIndex);
-                mPastClipboards.Insert(0, tempItem);
+                SendKeys.Send("^v");
+                mPastClipboards.Move(listBoxPastes.SelectedIndex, 0);
             }
         }
 
@@ -662,7 +665,7 @@ namespace AgentMultitool
                     ensureFormIsOnScreen();
                 }
             }
-            else
+            else if (listBoxMenu.Visible)
             {
                 listBoxMenu.Hide();
                 listBoxPastes.Width += listBoxMenu.Width;
