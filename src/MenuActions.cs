@@ -12,6 +12,8 @@ namespace AgentMultitool
     /// </summary>
     public class MenuActions
     {
+        private const int PageLoadMilliseconds = 3000;
+
         public IntPtr mLastActiveWindowHandle;
         public string mClipboardOwnerProcessName;
         private NotifyIcon mNotifyIcon;
@@ -164,8 +166,6 @@ namespace AgentMultitool
             await Task.Delay(PageLoadMilliseconds);
             await ClickLinkByTextAsync("Services");
         }
-
-        private const int PageLoadMilliseconds = 3000;
 
         /// <summary>
         /// Finds the link in the page and follows it: closing the find bar leaves the found link focused.

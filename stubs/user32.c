@@ -190,11 +190,12 @@ int GetWindowRect(Window hwnd, RECT *rect)
     return 1;
 }
 
+/* The root window stands for no focused window, as in GetForegroundWindow: the keyboard follows the pointer. */
 int SetForegroundWindow(Window hwnd)
 {
     Display *display = Lock();
     XRaiseWindow(display, hwnd);
-    XSetInputFocus(display, hwnd, RevertToParent, CurrentTime);
+    XSetInputFocus(display, hwnd == sRoot ? PointerRoot : hwnd, RevertToPointerRoot, CurrentTime);
     Unlock();
     return 1;
 }

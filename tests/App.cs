@@ -46,6 +46,11 @@ namespace AgentMultitool.Tests
             return (T)Form.Invoke(func);
         }
 
+        public static void OnUi(Action action)
+        {
+            Form.Invoke(action);
+        }
+
         public static T Field<T>(string name)
         {
             return (T)typeof(FormSpecialPaste).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);

@@ -53,7 +53,6 @@ namespace AgentMultitool.Tests
                 Form settings = Application.OpenForms.OfType<FormSettings>().Single();
                 ((CheckBox)settings.Controls["checkBoxTrimClipboardItem"]).Checked = trim;
                 ((Button)settings.Controls["buttonSave"]).PerformClick();
-                return settings.IsDisposed;
             });
         }
 

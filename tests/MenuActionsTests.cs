@@ -30,7 +30,10 @@ namespace AgentMultitool.Tests
         {
             // The clipboard's owner is a process named Idle when a password is copied.
             string idle = Path.Combine(Path.GetTempPath(), "Idle");
-            File.Copy("/usr/bin/xsel", idle, true);
+            if (!File.Exists(idle))
+            {
+                File.Copy("/usr/bin/xsel", idle);
+            }
             App.Copy("db12345_wp");
             App.Copy("pa$$'word", null, idle);
             Assert.Equal(ListBoxItemTypes.Password, App.History[0].Type);
@@ -43,9 +46,9 @@ namespace AgentMultitool.Tests
         [Fact]
         public void CopyNumberWithPrefixCopiesDigitsWithPrefix()
         {
-            App.OnUi(() => { Actions.CopyNumberWithPrefix("(555) 123-4567", false); return 0; });
+            App.OnUi(() => Actions.CopyNumberWithPrefix("(555) 123-4567", false));
             Assert.Equal("15551234567", App.ClipboardText);
-            App.OnUi(() => { Actions.CopyNumberWithPrefix("(555) 123-4567", true); return 0; });
+            App.OnUi(() => Actions.CopyNumberWithPrefix("(555) 123-4567", true));
             Assert.Equal("0115551234567", App.ClipboardText);
         }
 
@@ -53,7 +56,7 @@ namespace AgentMultitool.Tests
         public void WebmailLoginWithoutPasswordNextToEmailOpensNothing()
         {
             File.WriteAllText(App.OpenedUrls, "");
-            App.OnUi(() => { Actions.OpenWebmailAndLogin("jo@example.com", String.Empty); return 0; });
+            App.OnUi(() => Actions.OpenWebmailAndLogin("jo@example.com", String.Empty));
 
             Assert.Equal("", File.ReadAllText(App.OpenedUrls));
             Assert.Contains("password", App.Field<NotifyIcon>("notifyIconMain").BalloonTipText);
@@ -76,18 +79,23 @@ namespace AgentMultitool.Tests
             try
             {
                 App.Copy("Name: Jo\nPin: 4321\n");
-                App.OnUi(() => { Actions.EnterPinOpenServicesAsync(); return 0; });
+                App.OnUi(() => Actions.EnterPinOpenServicesAsync());
                 App.WaitFor(() => App.OnUi(() => ticketPage.Controls[0].Text) == "4321Services", 8000);
                 Assert.Equal("4321Services", App.OnUi(() => ticketPage.Controls[0].Text));
 
                 App.Copy("Name: Jo");
-                App.OnUi(() => { ticketPage.Controls[0].Text = ""; App.Field<NotifyIcon>("notifyIconMain").BalloonTipText = ""; Actions.EnterPinOpenServicesAsync(); return 0; });
+                App.OnUi(() =>
+                {
+                    ticketPage.Controls[0].Text = "";
+                    App.Field<NotifyIcon>("notifyIconMain").BalloonTipText = "";
+                    Actions.EnterPinOpenServicesAsync();
+                });
                 Assert.Contains("Pin", App.Field<NotifyIcon>("notifyIconMain").BalloonTipText);
                 Assert.Equal("", App.OnUi(() => ticketPage.Controls[0].Text));
             }
             finally
             {
-                App.OnUi(() => { ticketPage.Close(); return 0; });
+                App.OnUi(() => ticketPage.Close());
                 // Window 1 is PointerRoot: with no window manager here, the keyboard follows the pointer again.
                 Process.Start("xdotool", "windowfocus 1").WaitForExit();
             }
