@@ -39,6 +39,8 @@ namespace AgentMultitool.Tests
             uiThread.Start();
             ready.WaitOne();
             Form = form;
+            // Mono's NotifyIcon, left to its finalizer, fails once Windows Forms has shut down.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => OnUi(() => Field<NotifyIcon>("notifyIconMain").Dispose());
         }
 
         public static T OnUi<T>(Func<T> func)
