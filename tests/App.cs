@@ -70,8 +70,8 @@ namespace AgentMultitool.Tests
 
         /// <summary>
         /// Copies the text from another X client, which stays the clipboard's owner, then waits for it to be
-        /// captured as it should be. xsel, not xclip: xclip answers every target with its text, also the serialized-object one
-        /// that Mono's Windows Forms asks for and fails to read.
+        /// captured as it should be. xsel, not xclip: xclip answers every target with its text, also the
+        /// serialized-object one that Mono's Windows Forms asks for and fails to read.
         /// </summary>
         public static void Copy(string text, string captured = null, string program = "xsel")
         {
