@@ -261,7 +261,7 @@ namespace AgentMultitool
         {
             if (Clipboard.ContainsText())
             {
-                string clipboardText = Clipboard.GetText(TextDataFormat.Text);
+                string clipboardText = Clipboard.GetText(TextDataFormat.UnicodeText);
                 if (String.IsNullOrWhiteSpace(clipboardText))
                 {
                     Program.Logger.Debug("Copied a blank or whitespace only string.");
