@@ -125,7 +125,7 @@ namespace AgentMultitool
         {
             if (HasWhatIsNeeded(user, "Grid database user") && HasWhatIsNeeded(password, "password"))
             {
-                Clipboard.SetText("mysql -h internal-db.s" + GetGridSiteNumber(user) + ".gridserver.com -u " + user + " -p'" + password + "'");
+                Clipboard.SetText("mysql -h internal-db.s" + GetGridSiteNumber(user) + ".gridserver.com -u " + user + " -p'" + password.Replace("'", "'\\''") + "'");
                 PasteIntoLastActiveWindow();
             }
         }

@@ -79,6 +79,8 @@ namespace AgentMultitool.Tests
             copy.StandardInput.Write(text);
             copy.StandardInput.Close();
             WaitFor(() => History[0].Content == (captured ?? text.Trim()));
+            // xsel sets the owner more than once: the next copy waits until those updates have been read.
+            Thread.Sleep(200);
         }
 
         public static void PressKeys(params string[] keys)

@@ -40,7 +40,7 @@ namespace AgentMultitool.Tests
 
             // "Paste MySQL Connect Command"
             App.PressKeys("ctrl+shift+v", "Right", "Down", "Down", "Return");
-            Assert.Equal("mysql -h internal-db.s12345.gridserver.com -u db12345_wp -p'pa$$'word'", App.ClipboardText);
+            Assert.Equal("mysql -h internal-db.s12345.gridserver.com -u db12345_wp -p'pa$$'\\''word'", App.ClipboardText);
         }
 
         [Fact]
