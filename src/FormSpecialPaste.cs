@@ -618,7 +618,6 @@ namespace AgentMultitool
             {
                 // Position window in center of the active Window
                 NativeMethods.RECT appBounds;
-                appBounds = new NativeMethods.RECT();
                 NativeMethods.GetWindowRect(NativeMethods.GetForegroundWindow(), out appBounds);
                 Left = appBounds.Left + ((appBounds.Right - appBounds.Left) - Width) / 2;
                 Top = appBounds.Top + ((appBounds.Bottom - appBounds.Top) - Height) / 2;
